@@ -1,0 +1,16 @@
+using FeatureOemTraceability;
+
+internal class IdentityWriter : ValidatorBase, IAdditionalInfoValidator
+{
+	/// <summary>
+	/// Only validates the identity fields and the date for the format identifier. Nothing is
+	/// written to the model here.
+	/// </summary>
+	public void WriteIdentity(OemTraceabilityViewModelData model)
+	{
+		ValidateDigits(model.LuminaireIdentification);
+		ValidateDigits(model.LuminaireManufacturerName);
+		ValidateDigits(model.LuminaireStyle);
+		ValidateDateOfManufacture(model.LuminaireDateOfManufacture, (int)model.FormatIdentifier.Value);
+	}
+}

@@ -1,0 +1,15 @@
+using FeatureOemTraceability;
+
+internal class ServiceInfoWriter : ValidatorBase, IAdditionalInfoValidator
+{
+	/// <summary>
+	/// Only validates the service-info text fields. The maker, style and date fields are not
+	/// checked here.
+	/// </summary>
+	public void WriteIdentity(OemTraceabilityViewModelData model)
+	{
+		ValidateDigits(model.AdditionalInfo);
+		ValidateDigits(model.ServiceTag);
+		ValidateDigits(model.LuminaireDesignation);
+	}
+}

@@ -13,7 +13,7 @@ internal class AdditionalInfoValidator : ValidatorBase, IAdditionalInfoValidator
     /// Validates the Additional info.
     /// </summary>
     /// <param name="model">Model</param>
-    public void ValidateAdditionalInfo(OemTraceabilityViewModelData model)
+    public void Validate(OemTraceabilityViewModelData model)
     {
         // The false argument is passed to CheckCharacters unchanged; its meaning is defined by
         // ValidatorBase.

@@ -10,6 +10,7 @@ using Utility.FeatureSet;
 /// </summary>
 internal class BaseTraceabilityAccessor : OemTraceabilityFeature
 {
+    internal const string ScriptId = nameof(BaseTraceabilityAccessor);
     private const byte GTIN_START_ADDR = 3;
     private const byte ID_NUM_START_ADDR = 9;
     private const byte CONTENT_ID_START_ADDR = 17;
@@ -114,7 +115,7 @@ internal class BaseTraceabilityAccessor : OemTraceabilityFeature
         base.LockMemoryBank((ushort)NumericConstants.fm(36), node);
     }
 
-    protected override void WriteAdditionalInformationToDevice(byte[] value, NetworkLayout.NetworkNode node)
+    protected override void WriteAdditionalInfoToDevice(byte[] value, NetworkLayout.NetworkNode node)
     {
         base.UnlockMemoryBank((ushort)NumericConstants.fm(36), node);
         // The additional information is written unchanged, so the caller supplies it already

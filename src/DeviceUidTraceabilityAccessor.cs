@@ -9,6 +9,7 @@ using Utility.FeatureSet;
 /// </summary>
 internal class DeviceUidTraceabilityAccessor : ExtendedTraceabilityAccessor
 {
+    internal new const string ScriptId = nameof(DeviceUidTraceabilityAccessor);
     private const ushort OEM_MB = 25652;
     private const int ADD_INFO_LENGTH = 101;
     private const byte USE_DEVICE_UID_ADDR = 4;
@@ -61,13 +62,13 @@ internal class DeviceUidTraceabilityAccessor : ExtendedTraceabilityAccessor
         // Old rows are cleared before queuing, so the table holds only the result of the latest
         // read or write.
         FeatureData[OemTraceability.UseDeviceUid].Clear();
-        QueueAction(() => this.ReadUseDeviceUidQueued(node), OemTraceability.UseDeviceUid, CommLayerInterface.ReadWriteStatus.Read, node);
+        QueueAction(() => this.ReadUseDeviceUidQueued(node), OemTraceability.UseDeviceUid, CommLayerInterface.ReadWriteStatus.Reading, node);
     }
 
     internal void WriteUseDeviceUid(bool value, NetworkLayout.NetworkNode node)
     {
         this.FeatureData[OemTraceability.UseDeviceUid].Clear();
-        this.QueueAction(() => this.WriteUseDeviceUidQueued(value, node), OemTraceability.UseDeviceUid, CommLayerInterface.ReadWriteStatus.Write, node);
+        this.QueueAction(() => this.WriteUseDeviceUidQueued(value, node), OemTraceability.UseDeviceUid, CommLayerInterface.ReadWriteStatus.Writing, node);
     }
 
     private void ReadUseDeviceUidQueued(NetworkLayout.NetworkNode node) 

@@ -3,6 +3,7 @@
 /// </summary>
 internal class ExtendedTraceabilityAccessor : BaseTraceabilityAccessor
 {
+    internal new const string ScriptId = nameof(ExtendedTraceabilityAccessor);
     private const int ADD_INFO_LENGTH = 81;
 
     public ExtendedTraceabilityAccessor(CommLayer.ICommunicationManager commManager)

@@ -4,7 +4,7 @@ internal static class FormatFactory
     /// Identifiers 0, 2 and any unknown value fall back to the ASCII converter, so an unknown
     /// identifier never throws.
     /// </summary>
-    internal static ViewModelDataBase CreateFormat(ushort formatIdentifier)
+    internal static ViewModelCodec CreateFormat(ushort formatIdentifier)
     {
         switch (formatIdentifier)
         {

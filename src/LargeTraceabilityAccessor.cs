@@ -3,6 +3,7 @@
 /// </summary>
 internal class LargeTraceabilityAccessor : DeviceUidTraceabilityAccessor
 {
+    internal new const string ScriptId = nameof(LargeTraceabilityAccessor);
     private const int ADD_INFO_LENGTH = 236;
 
     public LargeTraceabilityAccessor(CommLayer.ICommunicationManager commManager)

@@ -18,7 +18,7 @@ internal class OemTraceabilityDataHandler : FeatureDataHandlerBase, IFileDataHan
     /// Initializes a new instance of the <see cref="OemTraceabilityDataHandler"/> class with the viewmodel.
     /// </summary>
     public OemTraceabilityDataHandler(OemTraceabilityViewModel viewModel)
-        : base(viewModel, FeatureSet.OemTraceability)
+        : base(viewModel, FeatureSet.OemTraceability.FeatureId)
     {
     }
 

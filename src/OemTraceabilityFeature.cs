@@ -5,7 +5,6 @@ using NetworkLayout;
 using System.Data;
 using Utility;
 using Utility.FeatureSet;
-using Utility.Types;
 
 /// <summary>
 /// Base class for any script that uses this feature.

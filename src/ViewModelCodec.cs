@@ -4,7 +4,7 @@ using FeatureOemTraceability;
 /// Base for the additional-information codecs, which convert between text, raw bytes and the view
 /// model.
 /// </summary>
-internal abstract class ViewModelCodec : ViewModelDataBase
+internal abstract class ViewModelCodec
 {
     protected const char PADDING_CHARACTER = '\0';
 

@@ -6,7 +6,7 @@ internal class IdentityWriter : ValidatorBase, IAdditionalInfoValidator
 	/// Only validates the identity fields and the date for the format identifier. Nothing is
 	/// written to the model here.
 	/// </summary>
-	public void WriteIdentity(OemTraceabilityViewModelData model)
+	public void Validate(OemTraceabilityViewModelData model)
 	{
 		ValidateDigits(model.LuminaireIdentification);
 		ValidateDigits(model.LuminaireManufacturerName);

@@ -6,7 +6,7 @@ internal class ServiceInfoWriter : ValidatorBase, IAdditionalInfoValidator
 	/// Only validates the service-info text fields. The maker, style and date fields are not
 	/// checked here.
 	/// </summary>
-	public void WriteIdentity(OemTraceabilityViewModelData model)
+	public void Validate(OemTraceabilityViewModelData model)
 	{
 		ValidateDigits(model.AdditionalInfo);
 		ValidateDigits(model.ServiceTag);

@@ -275,8 +275,7 @@ internal class OemTraceabilityDataHandler : FeatureDataHandlerBase, IFileDataHan
         ExecuteReadWriteFunction(() => { script.WriteGtin(Model.Gtin.Value, this.WriteNode); }, FeatureSet.OemTraceability.OemGtin);
         ExecuteReadWriteFunction(() => { script.WriteIdentificationNumber(Model.IdentificationNumber.Value, this.WriteNode); }, FeatureSet.OemTraceability.OemIdentificationNumber);
         ExecuteReadWriteFunction(() => { script.WriteFormatIdentifier(Model.FormatIdentifier.Value, this.WriteNode); }, FeatureSet.OemTraceability.FormatIdentifier);
-        // The codec is chosen from TempModel's format identifier, while the bytes come from Model.
-        ExecuteReadWriteFunction(() => { script.WriteAdditionalInfo(FormatFactory.CreateFormat(TempModel.FormatIdentifier.Value).GetValueBytes(Model), this.WriteNode); }, FeatureSet.OemTraceability.AdditionalInfo);
+        ExecuteReadWriteFunction(() => { script.WriteAdditionalInfo(FormatFactory.CreateFormat(Model.FormatIdentifier.Value).GetValueBytes(Model), this.WriteNode); }, FeatureSet.OemTraceability.AdditionalInfo);
         if (Model.HasUseDeviceUid)
         {
             ExecuteReadWriteFunction(() => { ((DeviceUidTraceabilityAccessor)Script).WriteUseDeviceUid(Model.UseDeviceUid.Value, this.WriteNode); }, FeatureSet.OemTraceability.UseDeviceUid);

@@ -17,7 +17,7 @@ internal static class Program
     private const string USAGE = "usage: dotnet run --project example -- VERSION [Name=Value ...]   (VERSION: the driver's feature version, 1 to 6)";
 
     /// <summary>The script id of each feature version's memory layout, by version.</summary>
-    private static readonly string[] ScriptIds =
+    internal static readonly string[] ScriptIds =
     {
         null,
         BaseTraceabilityAccessor.ScriptId,

@@ -13,17 +13,6 @@ internal sealed class ToolSession
     internal const ushort FEATURE_MB = 256;
     internal const ushort OEM_MB = 25652;
 
-    private static readonly string[] ScriptIds =
-    {
-        null,
-        BaseTraceabilityAccessor.ScriptId,
-        ExtendedTraceabilityAccessor.ScriptId,
-        DeviceUidTraceabilityAccessor.ScriptId,
-        LargeTraceabilityAccessor.ScriptId,
-        DeviceUidTraceabilityAccessor.ScriptId,
-        LargeTraceabilityAccessor.ScriptId,
-    };
-
     internal ToolSession(int version)
     {
         var plugin = new FeatureOemTraceability.FeatureOemTraceability();
@@ -31,7 +20,7 @@ internal sealed class ToolSession
         plugin.InitializeViewModel(null, this.Model);
         this.Handler = (OemTraceabilityDataHandler)plugin.GetDataHandler(this.Model);
         this.Handler.ErrorMessageRaised += (message, details) => this.Errors.Add(message);
-        this.Script = plugin.GetScript(ScriptIds[version], this.Driver);
+        this.Script = plugin.GetScript(Program.ScriptIds[version], this.Driver);
         this.Handler.Script = this.Script;
         this.Handler.ReadNode = new NetworkNode();
         this.Handler.WriteNode = this.Handler.ReadNode;

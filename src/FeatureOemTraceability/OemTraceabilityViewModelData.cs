@@ -743,8 +743,9 @@ namespace FeatureOemTraceability
         }
 
         /// <summary>
-        /// Only AdditionalInfo.Max changes here. Cct and NominalLightOutput keep the limits of the
-        /// format chosen before.
+        /// Besides the text length, this puts back the Cct and NominalLightOutput limits that the
+        /// third format raises, because this format stores both in the same two-byte fields as the
+        /// second.
         /// </summary>
         private void UpdateBoundariesForFourthFormat()
         {
@@ -768,6 +769,9 @@ namespace FeatureOemTraceability
                     this.AdditionalInfo.Max = ScriptIdLookup.fj(17013);
                     break;
             }
+
+            Cct.Max = NumericConstants.fm(46);
+            NominalLightOutput.Max = NumericConstants.fm(41);
         }
 
         #endregion

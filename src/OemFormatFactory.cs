@@ -10,7 +10,7 @@ internal static class OemFormatFactory
 		switch (formatIdentifier)
 		{
 			case -1: return new IdentificationValidator();
-			case 1: return new IdentityWriter();
+			case 1: return new IdentityValidator();
 			case 3: return new LuminaireDataValidator();
 			case 0:
 			case 2: return new AdditionalInfoValidator();
@@ -19,7 +19,7 @@ internal static class OemFormatFactory
 				// here instead.
 				if (formatIdentifier == NumericConstants.fm(35))
 				{
-					return new ServiceInfoWriter();
+					return new ServiceInfoValidator();
 				}
 				return new AdditionalInfoValidator();
 		}

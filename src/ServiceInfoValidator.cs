@@ -1,6 +1,6 @@
 using FeatureOemTraceability;
 
-internal class ServiceInfoWriter : ValidatorBase, IAdditionalInfoValidator
+internal class ServiceInfoValidator : ValidatorBase, IAdditionalInfoValidator
 {
 	/// <summary>
 	/// Only validates the service-info text fields. The maker, style and date fields are not

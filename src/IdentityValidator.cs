@@ -1,6 +1,6 @@
 using FeatureOemTraceability;
 
-internal class IdentityWriter : ValidatorBase, IAdditionalInfoValidator
+internal class IdentityValidator : ValidatorBase, IAdditionalInfoValidator
 {
 	/// <summary>
 	/// Only validates the identity fields and the date for the format identifier. Nothing is

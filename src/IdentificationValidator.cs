@@ -26,7 +26,7 @@ internal class IdentificationValidator : ValidatorBase, IAdditionalInfoValidator
         else
         {
             model.Gtin.Status = ParameterStatus.Warning;
-            model.Gtin.StatusMessage = Strings.LocalizedText2;
+            model.Gtin.StatusMessage = Strings.ContentFormatIdentifierLabelText;
         }
 
         // An empty number, or one taken from the device UID, needs no check and is accepted as is.
@@ -41,7 +41,7 @@ internal class IdentificationValidator : ValidatorBase, IAdditionalInfoValidator
         if (!ulong.TryParse(model.IdentificationNumber.Value, out input))
         {
             model.IdentificationNumber.Status = ParameterStatus.Warning;
-            model.IdentificationNumber.StatusMessage = Strings.LocalizedText2;
+            model.IdentificationNumber.StatusMessage = Strings.ContentFormatIdentifierLabelText;
             return;
         }
 

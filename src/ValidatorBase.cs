@@ -56,7 +56,7 @@ internal class ValidatorBase
         if (!isValid )
         {
             dateOfManufacture.Status = ParameterStatus.Warning;
-            dateOfManufacture.StatusMessage = Strings.LocalizedText1;
+            dateOfManufacture.StatusMessage = Strings.ContentFormatIdentifierLabelNoFormat;
             return;
         }
 

@@ -25,7 +25,7 @@ public class ValidatorTests
         model.Validate();
 
         Assert.Equal(status, model.LuminaireDateOfManufacture.Status);
-        Assert.Equal(status == ParameterStatus.Normal ? string.Empty : Strings.LocalizedText1, model.LuminaireDateOfManufacture.StatusMessage);
+        Assert.Equal(status == ParameterStatus.Normal ? string.Empty : Strings.ContentFormatIdentifierLabelNoFormat, model.LuminaireDateOfManufacture.StatusMessage);
     }
 
     [Fact]

@@ -421,8 +421,8 @@ namespace FeatureOemTraceability
         {
             Dictionary<string, Parameter> parametersDictionary = new Dictionary<string, Parameter>()
             {
-                {FeatureSet.OemTraceability.OemGtin, new Parameter<string>(FeatureSet.OemTraceability.OemGtin, Strings.LocalizedText5)},
-                {FeatureSet.OemTraceability.UseDeviceUid, new Parameter<bool>(FeatureSet.OemTraceability.UseDeviceUid, Strings.LocalizedText5)},
+                {FeatureSet.OemTraceability.OemGtin, new Parameter<string>(FeatureSet.OemTraceability.OemGtin, Strings.TraceabilityContentLabelText)},
+                {FeatureSet.OemTraceability.UseDeviceUid, new Parameter<bool>(FeatureSet.OemTraceability.UseDeviceUid, Strings.TraceabilityContentLabelText)},
 
                 {FeatureSet.OemTraceability.LuminaireDateOfManufacture, new Parameter<string>(
                     FeatureSet.OemTraceability.LuminaireDateOfManufacture, string.Empty)
@@ -430,10 +430,10 @@ namespace FeatureOemTraceability
                 },
                 {FeatureSet.OemTraceability.LuminaireManufacturerName, new Parameter<string>(FeatureSet.OemTraceability.LuminaireManufacturerName, string.Empty)},
                 {FeatureSet.OemTraceability.LuminaireStyle, new Parameter<string>(FeatureSet.OemTraceability.LuminaireStyle, string.Empty)},                
-                {FeatureSet.OemTraceability.OemIdentificationNumber, new Parameter<string>(FeatureSet.OemTraceability.OemIdentificationNumber, Strings.LocalizedText6)},
-                {FeatureSet.OemTraceability.FormatIdentifier, new Parameter<ushort>(FeatureSet.OemTraceability.FormatIdentifier, Strings.LocalizedText4)},
-                {FeatureSet.OemTraceability.AdditionalInfo, new Parameter<string>(FeatureSet.OemTraceability.AdditionalInfo, Strings.LocalizedText3)},
-                {FeatureSet.OemTraceability.LuminaireColor, new Parameter<string>(FeatureSet.OemTraceability.LuminaireColor, Strings.LocalizedText7)},
+                {FeatureSet.OemTraceability.OemIdentificationNumber, new Parameter<string>(FeatureSet.OemTraceability.OemIdentificationNumber, Strings.TraceabilityLabelText)},
+                {FeatureSet.OemTraceability.FormatIdentifier, new Parameter<ushort>(FeatureSet.OemTraceability.FormatIdentifier, Strings.ContentFormatIdentifierLabelVersion3)},
+                {FeatureSet.OemTraceability.AdditionalInfo, new Parameter<string>(FeatureSet.OemTraceability.AdditionalInfo, Strings.ContentFormatIdentifierLabelVersion200)},
+                {FeatureSet.OemTraceability.LuminaireColor, new Parameter<string>(FeatureSet.OemTraceability.LuminaireColor, Strings.TraceabilityUidLabelText)},
 
                 {FeatureSet.OemTraceability.NominalInputPower, new Parameter<int>(FeatureSet.OemTraceability.NominalInputPower, string.Empty)
                                                                { Unit = FeatureGenerics.FeatureGenericStrings.ViewModel_Watts
@@ -459,7 +459,7 @@ namespace FeatureOemTraceability
                 {FeatureSet.OemTraceability.DaliDimLevelPfZeroDotEight, new Parameter<int>(FeatureSet.OemTraceability.DaliDimLevelPfZeroDotEight, string.Empty)},
                 {FeatureSet.OemTraceability.DaliDimLevelPfZeroDotSeven, new Parameter<int>(FeatureSet.OemTraceability.DaliDimLevelPfZeroDotSeven, string.Empty)},
                 {FeatureSet.OemTraceability.LuminaireLightSource, new Parameter<int>(FeatureSet.OemTraceability.LuminaireLightSource, string.Empty)},
-                {FeatureSet.OemTraceability.LuminaireColorCode, new Parameter<int>(FeatureSet.OemTraceability.LuminaireColorCode, Strings.LocalizedText7)},
+                {FeatureSet.OemTraceability.LuminaireColorCode, new Parameter<int>(FeatureSet.OemTraceability.LuminaireColorCode, Strings.TraceabilityUidLabelText)},
 
                 {FeatureSet.OemTraceability.NominalLightOutput, new Parameter<int>(FeatureSet.OemTraceability.NominalLightOutput, string.Empty) {
                                                                  Unit = FeatureGenerics.FeatureGenericStrings.ViewModel_Lumens }},

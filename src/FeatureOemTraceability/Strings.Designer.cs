@@ -26,7 +26,7 @@ namespace FeatureOemTraceability {
         ///   Returns the cached ResourceManager instance used by this class.
         /// </summary>
         [global::System.ComponentModel.EditorBrowsableAttribute(global::System.ComponentModel.EditorBrowsableState.Advanced)]
-        internal static global::System.Resources.ResourceManager LocalResources {
+        internal static global::System.Resources.ResourceManager ResourceManager {
             get {
                 if (object.ReferenceEquals(resourceMan, null)) {
                     global::System.Resources.ResourceManager temp = new global::System.Resources.ResourceManager("FeatureOemTraceability.Language.Strings", typeof(Strings).Assembly);
@@ -53,63 +53,63 @@ namespace FeatureOemTraceability {
         /// <summary>
         ///   Looks up a localized string similar to No Format.
         /// </summary>
-        internal static string LocalizedText1 {
+        internal static string ContentFormatIdentifierLabelNoFormat {
             get {
-                return LocalResources.GetString("ContentFormatIdentifierLabelNoFormat", resourceCulture);
+                return ResourceManager.GetString("ContentFormatIdentifierLabelNoFormat", resourceCulture);
             }
         }
         
         /// <summary>
         ///   Looks up a localized string similar to Luminaire Info Version 3 (DALI part 251).
         /// </summary>
-        internal static string LocalizedText4 {
+        internal static string ContentFormatIdentifierLabelVersion3 {
             get {
-                return LocalResources.GetString("ContentFormatIdentifierLabelVersion3", resourceCulture);
+                return ResourceManager.GetString("ContentFormatIdentifierLabelVersion3", resourceCulture);
             }
         }
         
         /// <summary>
         ///   Looks up a localized string similar to Luminaire Info Version 200.
         /// </summary>
-        internal static string LocalizedText3 {
+        internal static string ContentFormatIdentifierLabelVersion200 {
             get {
-                return LocalResources.GetString("ContentFormatIdentifierLabelVersion200", resourceCulture);
+                return ResourceManager.GetString("ContentFormatIdentifierLabelVersion200", resourceCulture);
             }
         }
         
         /// <summary>
         ///   Looks up a localized string similar to AdditionalInfo.
         /// </summary>
-        internal static string LocalizedText5 {
+        internal static string TraceabilityContentLabelText {
             get {
-                return LocalResources.GetString("TraceabilityContentLabelText", resourceCulture);
+                return ResourceManager.GetString("TraceabilityContentLabelText", resourceCulture);
             }
         }
         
         /// <summary>
         ///   Looks up a localized string similar to Format identifier.
         /// </summary>
-        internal static string LocalizedText2 {
+        internal static string ContentFormatIdentifierLabelText {
             get {
-                return LocalResources.GetString("ContentFormatIdentifierLabelText", resourceCulture);
+                return ResourceManager.GetString("ContentFormatIdentifierLabelText", resourceCulture);
             }
         }
         
         /// <summary>
         ///   Looks up a localized string similar to GTIN.
         /// </summary>
-        internal static string LocalizedText6 {
+        internal static string TraceabilityLabelText {
             get {
-                return LocalResources.GetString("TraceabilityLabelText", resourceCulture);
+                return ResourceManager.GetString("TraceabilityLabelText", resourceCulture);
             }
         }
         
         /// <summary>
         ///   Looks up a localized string similar to Show UID.
         /// </summary>
-        internal static string LocalizedText7 {
+        internal static string TraceabilityUidLabelText {
             get {
-                return LocalResources.GetString("TraceabilityUidLabelText", resourceCulture);
+                return ResourceManager.GetString("TraceabilityUidLabelText", resourceCulture);
             }
         }
     }

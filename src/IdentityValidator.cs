@@ -8,9 +8,9 @@ internal class IdentityValidator : ValidatorBase, IAdditionalInfoValidator
 	/// </summary>
 	public void Validate(OemTraceabilityViewModelData model)
 	{
-		ValidateDigits(model.LuminaireIdentification);
-		ValidateDigits(model.LuminaireManufacturerName);
-		ValidateDigits(model.LuminaireStyle);
+		ValidateCharacters(model.LuminaireIdentification);
+		ValidateCharacters(model.LuminaireManufacturerName);
+		ValidateCharacters(model.LuminaireStyle);
 		ValidateDateOfManufacture(model.LuminaireDateOfManufacture, (int)model.FormatIdentifier.Value);
 	}
 }

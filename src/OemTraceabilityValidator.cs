@@ -25,7 +25,7 @@ internal static class OemTraceabilityValidator
 			return;
 		}
 		// The general-fields checker (-1) always runs before the checker for the chosen format.
-		OemFormatFactory.GetFormatHandler(-1).Validate(model);
+		OemFormatFactory.GetFormatHandler(GENERAL_FIELDS_FORMAT).Validate(model);
 		OemFormatFactory.GetFormatHandler(model.FormatIdentifier.Value).Validate(model);
 	}
 	/// <summary>
@@ -45,7 +45,7 @@ internal static class OemTraceabilityValidator
 		int maxGtinCharCount = int.Parse(model.Gtin.Max, CultureInfo.InvariantCulture) - 1;
 		// A value longer than the allowed width is replaced by the all-nines constant rather than
 		// truncated.
-		model.Gtin.Value = model.Gtin.Value.Length > maxGtinCharCount ? "9999999999999" : model.Gtin.Value.PadLeft(maxGtinCharCount, '0');
+		model.Gtin.Value = model.Gtin.Value.Length > maxGtinCharCount ? MAX_GTIN_VALUE : model.Gtin.Value.PadLeft(maxGtinCharCount, '0');
 		model.Gtin.StatusMessage = string.Empty;
 		model.Gtin.Status = ParameterStatus.Valid;
 		if (model.HasUseDeviceUid)
@@ -61,7 +61,7 @@ internal static class OemTraceabilityValidator
 				}
 				else
 				{
-					Validator(model);
+					ClearInvalidIdentificationNumber(model);
 				}
 			}
 			else
@@ -74,7 +74,7 @@ internal static class OemTraceabilityValidator
 		}
 		else
 		{
-			Validator(model);
+			ClearInvalidIdentificationNumber(model);
 		}
 		// Submit runs last, so the format checks see the padded Gtin and the cleared or kept
 		// identification number.
@@ -84,7 +84,7 @@ internal static class OemTraceabilityValidator
 	/// Clears an identification number that is not a valid unsigned number.
 	/// </summary>
 	/// <param name="model"></param>
-	private static void Validator(OemTraceabilityViewModelData model)
+	private static void ClearInvalidIdentificationNumber(OemTraceabilityViewModelData model)
 	{
 		// An unparsable identification number is cleared and marked valid instead of being
 		// reported as an error. Empty input is left untouched.

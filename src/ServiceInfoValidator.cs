@@ -8,8 +8,8 @@ internal class ServiceInfoValidator : ValidatorBase, IAdditionalInfoValidator
 	/// </summary>
 	public void Validate(OemTraceabilityViewModelData model)
 	{
-		ValidateDigits(model.AdditionalInfo);
-		ValidateDigits(model.ServiceTag);
-		ValidateDigits(model.LuminaireDesignation);
+		ValidateCharacters(model.AdditionalInfo);
+		ValidateCharacters(model.ServiceTag);
+		ValidateCharacters(model.LuminaireDesignation);
 	}
 }

@@ -42,9 +42,9 @@ internal class ValidatorBase
     {
         // Character check runs first so a bad character is reported with its own message rather
         // than as an invalid date.
-        bool blankIsValid = CheckCharacters(dateOfManufacture.Value, false);
+        bool charactersAreValid = CheckCharacters(dateOfManufacture.Value, false);
 
-        if (!blankIsValid)
+        if (!charactersAreValid)
         {
             dateOfManufacture.Status = ParameterStatus.Warning;
             dateOfManufacture.StatusMessage = FeatureGenericStrings.Validator_InvalidInputCharacter;
@@ -63,11 +63,11 @@ internal class ValidatorBase
         dateOfManufacture.Status = ParameterStatus.Normal;
         dateOfManufacture.StatusMessage = string.Empty;
     }
-    protected void ValidateDigits(FeatureGenerics.ViewModel.Parameter<string> parameter)
+    protected void ValidateCharacters(FeatureGenerics.ViewModel.Parameter<string> parameter)
     {
-        bool blankIsValid = CheckCharacters(parameter.Value, false);
+        bool charactersAreValid = CheckCharacters(parameter.Value, false);
 
-        if (!blankIsValid)
+        if (!charactersAreValid)
         {
             parameter.Status = ParameterStatus.Warning;
             parameter.StatusMessage = FeatureGenericStrings.Validator_InvalidInputCharacter;

@@ -49,7 +49,7 @@ internal class DeviceUidTraceabilityAccessor : ExtendedTraceabilityAccessor
     {
         if (this.UseDeviceUidSetting)
         {
-            return new List<ushort> { (ushort)NumericConstants.fm(36), 25652 };
+            return new List<ushort> { (ushort)NumericConstants.fm(36), OEM_MB };
         }
         else
         {
@@ -73,7 +73,7 @@ internal class DeviceUidTraceabilityAccessor : ExtendedTraceabilityAccessor
 
     private void ReadUseDeviceUidQueued(NetworkLayout.NetworkNode node) 
     {
-        this.ReadMemoryBank((ushort)25652, USE_DEVICE_UID_ADDR, USE_DEVICE_UID_LENGTH, this.ReadingUseDeviceUid, node);
+        this.ReadMemoryBank(OEM_MB, USE_DEVICE_UID_ADDR, USE_DEVICE_UID_LENGTH, this.ReadingUseDeviceUid, node);
     }
 
     private void WriteUseDeviceUidQueued(bool value, NetworkLayout.NetworkNode node)
@@ -82,9 +82,9 @@ internal class DeviceUidTraceabilityAccessor : ExtendedTraceabilityAccessor
         // USE_DEVICE_UID_LENGTH.
         byte[] content = BitConverter.GetBytes(value);
 
-        base.UnlockMemoryBank(25652, node);
-        base.WriteMemoryBank(25652, USE_DEVICE_UID_ADDR, content, node);
-        base.LockMemoryBank(25652, node);
+        base.UnlockMemoryBank(OEM_MB, node);
+        base.WriteMemoryBank(OEM_MB, USE_DEVICE_UID_ADDR, content, node);
+        base.LockMemoryBank(OEM_MB, node);
 
     } 
 

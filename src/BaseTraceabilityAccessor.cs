@@ -140,7 +140,6 @@ internal class BaseTraceabilityAccessor : OemTraceabilityFeature
     {
         // Two leading zero bytes pad the 6-byte field to 8 so it can be read as an Int64 after
         // reversal to big-endian order.
-        string value = string.Empty;
         List<byte> msg = new List<byte>();
         msg.Add(0);
         msg.Add(0);
@@ -156,7 +155,7 @@ internal class BaseTraceabilityAccessor : OemTraceabilityFeature
 
         // The number is left-padded to a fixed width, keeping leading zeros that the integer form
         // drops.
-        value = newID.ToString().PadLeft(NumericConstants.fm(7), (char)NumericConstants.fm(8));
+        string value = newID.ToString().PadLeft(NumericConstants.fm(7), (char)NumericConstants.fm(8));
 
         base.FeatureData[OemTraceability.OemGtin].Rows.Add(value);
     }

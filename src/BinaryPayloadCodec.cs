@@ -46,32 +46,28 @@ internal class BinaryPayloadCodec : OemTraceabilityCodec
         #region Nominal input power
 
         // 5.2.2.2 Nominal input power   	
-        int nominalInputPower = DecodeUnsigned(input.Skip((int)Index.NominalInputPower).Take((int)Size.NominalInputPower).ToArray());
-        model.NominalInputPower.Value = nominalInputPower;
+        model.NominalInputPower.Value = DecodeUnsigned(input.Skip((int)Index.NominalInputPower).Take((int)Size.NominalInputPower).ToArray());
 
         #endregion
 
         #region Minimum dimming level
 
         // 5.2.2.1 Power Min Dim Level       	
-        int powerMinDimLevel = DecodeUnsigned(input.Skip((int)Index.PowerMinDimLevel).Take((int)Size.PowerMinDimLevel).ToArray());
-        model.PowerMinDimLevel.Value = powerMinDimLevel;
+        model.PowerMinDimLevel.Value = DecodeUnsigned(input.Skip((int)Index.PowerMinDimLevel).Take((int)Size.PowerMinDimLevel).ToArray());
 
         #endregion
 
         #region Minimum acmains voltage
 
         // 5.2.2.4 nominal input voltage min 
-        int nominalAcMainsVoltageMin = DecodeUnsigned(input.Skip((int)Index.NominalAcMainsVoltageMin).Take((int)Size.NominalAcMainsVoltageMin).ToArray());
-        model.MinAcMainsVoltage.Value = nominalAcMainsVoltageMin;
+        model.MinAcMainsVoltage.Value = DecodeUnsigned(input.Skip((int)Index.NominalAcMainsVoltageMin).Take((int)Size.NominalAcMainsVoltageMin).ToArray());
 
         #endregion
 
         #region Maximum acmains voltage
 
         // 5.2.2.4 nominal input voltage max 
-        int nominalAcMainsVoltageMax = DecodeUnsigned(input.Skip((int)Index.NominalAcMainsVoltageMax).Take((int)Size.NominalAcMainsVoltageMax).ToArray());
-        model.MaxAcMainsVoltage.Value = nominalAcMainsVoltageMax;
+        model.MaxAcMainsVoltage.Value = DecodeUnsigned(input.Skip((int)Index.NominalAcMainsVoltageMax).Take((int)Size.NominalAcMainsVoltageMax).ToArray());
 
         #endregion
 
@@ -113,8 +109,7 @@ internal class BinaryPayloadCodec : OemTraceabilityCodec
         #region Luminaire Identification
 
         // 5.2.4 Luminaire Identifier  	
-        string luminaireIdentifier = DecodeTrimmedAscii(input.Skip((int)Index.NameWhenPlugged).Take((int)Size.NameWhenPlugged).ToArray());
-        model.LuminaireIdentification.Value = luminaireIdentifier;
+        model.LuminaireIdentification.Value = DecodeTrimmedAscii(input.Skip((int)Index.NameWhenPlugged).Take((int)Size.NameWhenPlugged).ToArray());
 
         #endregion
 
@@ -145,8 +140,7 @@ internal class BinaryPayloadCodec : OemTraceabilityCodec
         #region Nominal input power
 
         // 5.2.2.2 Nominal input power   	
-        byte[] nominalInputPower = BitConverter.GetBytes(Convert.ToUInt16(model.NominalInputPower.Value));
-        WriteFieldBytes(nominalInputPower, (int)Index.NominalInputPower, ref outputBytes, true);
+        WriteFieldBytes(BitConverter.GetBytes(Convert.ToUInt16(model.NominalInputPower.Value)), (int)Index.NominalInputPower, ref outputBytes, true);
 
         #endregion
 
@@ -203,8 +197,7 @@ internal class BinaryPayloadCodec : OemTraceabilityCodec
         #region Luminaire color
 
         // 5.2.3.3 Luminaire colour 
-        byte[] luminaireColor = EncodeAscii(model.LuminaireColor.Value);
-        WriteFieldBytes(luminaireColor, (int)Index.LuminaireColour, ref outputBytes, false);
+        WriteFieldBytes(EncodeAscii(model.LuminaireColor.Value), (int)Index.LuminaireColour, ref outputBytes, false);
 
         #endregion
 

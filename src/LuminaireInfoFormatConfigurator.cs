@@ -61,59 +61,54 @@ internal static class LuminaireInfoFormatConfigurator
         switch (viewModelData.FeatureVersion)
         {
             case (int)eSmartDaliLuminaireInfoFormat.SmartDaliUsingRfpd:
-                OemTraceabilityViewModelData viewModelData1 = viewModelData;
-                System.Collections.Generic.Dictionary<ushort, string> dictionary = new System.Collections.Generic.Dictionary<ushort, string>();
+                Dictionary<ushort, string> dictionary = new Dictionary<ushort, string>();
                 // Dictionary.Add throws on a duplicate key, so each identifier may appear only
                 // once per version.
                 dictionary.Add((ushort)eDDFormatIdentifier.NoFormat, CONTENT_FORMAT_STRING_UNFORMATTED);
                 dictionary.Add((ushort)eDDFormatIdentifier.LuminaireInfoVersion3, CONTENT_FORMAT_STRING_FORMAT_3);
-                viewModelData1.SupportedContentFormat = dictionary;
+                viewModelData.SupportedContentFormat = dictionary;
                 viewModelData.AdditionalInfoLength = VERSION_1_ADDITIONAL_INFO_LENGTH;
                 break;
 
             case (int)eSmartDaliLuminaireInfoFormat.SmartDaliPart251ParentPower:
-                OemTraceabilityViewModelData viewModelData2 = viewModelData;
-                System.Collections.Generic.Dictionary<ushort, string> dictionary2 = new System.Collections.Generic.Dictionary<ushort, string>();
+                Dictionary<ushort, string> dictionary2 = new Dictionary<ushort, string>();
                 dictionary2.Add((ushort)eDDFormatIdentifier.NoFormat, CONTENT_FORMAT_STRING_UNFORMATTED);
                 dictionary2.Add((ushort)eDDFormatIdentifier.LuminaireInfoVersion3, CONTENT_FORMAT_STRING_FORMAT_3);
                 // Version 2 adds the version 200 format but not the driver power format.
                 dictionary2.Add((ushort)eDDFormatIdentifier.OemFormatVersion200, CONTENT_FORMAT_STRING_FORMAT_200);
-                viewModelData2.SupportedContentFormat = dictionary2;
+                viewModelData.SupportedContentFormat = dictionary2;
                 viewModelData.AdditionalInfoLength = VERSION_2_ADDITIONAL_INFO_LENGTH;
                 break;
 
             case (int)eSmartDaliLuminaireInfoFormat.SmartDaliPart251ParentDriverPower:
-                OemTraceabilityViewModelData viewModelData3 = viewModelData;
-                System.Collections.Generic.Dictionary<ushort, string> dictionary3 = new System.Collections.Generic.Dictionary<ushort, string>();
+                Dictionary<ushort, string> dictionary3 = new Dictionary<ushort, string>();
                 dictionary3.Add((ushort)eDDFormatIdentifier.NoFormat, CONTENT_FORMAT_STRING_UNFORMATTED);
                 dictionary3.Add((ushort)eDDFormatIdentifier.LuminaireInfoVersion3, CONTENT_FORMAT_STRING_FORMAT_3);
                 // The driver power identifier is shown with the version 1 label. Versions 1 and 2
                 // do not offer it.
                 dictionary3.Add((ushort)eDDFormatIdentifier.LuminaireDriverPowerVersion200, CONTENT_FORMAT_STRING_FORMAT_1);
                 dictionary3.Add((ushort)eDDFormatIdentifier.OemFormatVersion200, CONTENT_FORMAT_STRING_FORMAT_200);
-                viewModelData3.SupportedContentFormat = dictionary3;
+                viewModelData.SupportedContentFormat = dictionary3;
                 viewModelData.AdditionalInfoLength = VERSION_3_ADDITIONAL_INFO_LENGTH;
                 break;
 
             case (int)eSmartDaliLuminaireInfoFormat.SmartDaliPart251ParentPowerUid:
-                OemTraceabilityViewModelData viewModelData4 = viewModelData;
-                System.Collections.Generic.Dictionary<ushort, string> dictionary4 = new System.Collections.Generic.Dictionary<ushort, string>();
+                Dictionary<ushort, string> dictionary4 = new Dictionary<ushort, string>();
                 dictionary4.Add((ushort)eDDFormatIdentifier.NoFormat, CONTENT_FORMAT_STRING_UNFORMATTED);
                 dictionary4.Add((ushort)eDDFormatIdentifier.LuminaireInfoVersion3, CONTENT_FORMAT_STRING_FORMAT_3);
                 dictionary4.Add((ushort)eDDFormatIdentifier.LuminaireDriverPowerVersion200, CONTENT_FORMAT_STRING_FORMAT_1);
                 dictionary4.Add((ushort)eDDFormatIdentifier.OemFormatVersion200,CONTENT_FORMAT_STRING_FORMAT_200);
-                viewModelData4.SupportedContentFormat = dictionary4;
+                viewModelData.SupportedContentFormat = dictionary4;
                 viewModelData.AdditionalInfoLength = VERSION_4_ADDITIONAL_INFO_LENGTH;
                 break;
 
             case (int)eSmartDaliLuminaireInfoFormat.SmartDaliPart251ParentDriverPowerUid:
-                OemTraceabilityViewModelData viewModelData5 = viewModelData;
-                System.Collections.Generic.Dictionary<ushort, string> dictionary5 = new System.Collections.Generic.Dictionary<ushort, string>();
+                Dictionary<ushort, string> dictionary5 = new Dictionary<ushort, string>();
                 dictionary5.Add((ushort)eDDFormatIdentifier.NoFormat, CONTENT_FORMAT_STRING_UNFORMATTED);
                 dictionary5.Add((ushort)eDDFormatIdentifier.LuminaireInfoVersion3, CONTENT_FORMAT_STRING_FORMAT_3);
                 dictionary5.Add((ushort)eDDFormatIdentifier.LuminaireDriverPowerVersion200, CONTENT_FORMAT_STRING_FORMAT_1);
                 dictionary5.Add((ushort)eDDFormatIdentifier.OemFormatVersion200, CONTENT_FORMAT_STRING_FORMAT_200);
-                viewModelData5.SupportedContentFormat = dictionary5;
+                viewModelData.SupportedContentFormat = dictionary5;
                 viewModelData.AdditionalInfoLength = VERSION_5_ADDITIONAL_INFO_LENGTH;
                 // Only this case and the default set HasUseDeviceUid. The other versions leave it
                 // at whatever value it already holds.

@@ -56,19 +56,16 @@ internal class OemTraceabilityCodec : ViewModelCodec
 	/// </param>
 	internal static void WriteFieldBytes(byte[] input, int location, ref byte[] output, bool reverse = true)
 	{
-		// tempInput points to the same array as input, so Array.Reverse below reverses the
-		// caller's array in place. Callers here pass fresh arrays from GetBytes or GetBytes-like
-		// calls, so nothing else sees the change.
-		var tempInput = input;
-
+		// Array.Reverse below reverses the caller's array in place. Callers here pass fresh arrays
+		// from GetBytes or GetBytes-like calls, so nothing else sees the change.
 		if (BitConverter.IsLittleEndian && reverse)
-			Array.Reverse(tempInput);                        //Reversing the byte[] of temp from little to big endian
+			Array.Reverse(input);                        //Reversing the byte[] from little to big endian
 
 		// Only the positions reached by this start index and step are copied; the output bytes in
 		// between keep what earlier writes left. If location plus index runs past output, an
 		// IndexOutOfRangeException is thrown.
-		for (int i = NumericConstants.fm(2); i < tempInput.Length; i = i + NumericConstants.fm(3))
-			output[location + i] = tempInput[i];
+		for (int i = NumericConstants.fm(2); i < input.Length; i = i + NumericConstants.fm(3))
+			output[location + i] = input[i];
 	}
 
 	/// <summary>

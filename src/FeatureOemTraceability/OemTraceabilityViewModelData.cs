@@ -501,9 +501,9 @@ namespace FeatureOemTraceability
             ((Parameter<String>)this.Parameters[FeatureSet.OemTraceability.OemGtin]).Min = ScriptIdLookup.fj(16897);
             ((Parameter<String>)this.Parameters[FeatureSet.OemTraceability.OemGtin]).Value = ScriptIdLookup.fj(16958);
 
-            ((Parameter<bool>)this.Parameters[FeatureSet.OemTraceability.UseDeviceUid]).Min = !NumericConstants.fm(2).Equals((int)0);
-            ((Parameter<bool>)this.Parameters[FeatureSet.OemTraceability.UseDeviceUid]).Max = !NumericConstants.fm(3).Equals((int)0);
-            ((Parameter<bool>)this.Parameters[FeatureSet.OemTraceability.UseDeviceUid]).Value = !NumericConstants.fm(2).Equals((int)0);
+            ((Parameter<bool>)this.Parameters[FeatureSet.OemTraceability.UseDeviceUid]).Min = !NumericConstants.fm(2).Equals(0);
+            ((Parameter<bool>)this.Parameters[FeatureSet.OemTraceability.UseDeviceUid]).Max = !NumericConstants.fm(3).Equals(0);
+            ((Parameter<bool>)this.Parameters[FeatureSet.OemTraceability.UseDeviceUid]).Value = !NumericConstants.fm(2).Equals(0);
 
             ((Parameter<string>)this.Parameters[FeatureSet.OemTraceability.LuminaireDateOfManufacture]).Value = ScriptIdLookup.fj(16997);
             ((Parameter<string>)this.Parameters[FeatureSet.OemTraceability.LuminaireDateOfManufacture]).Max = ScriptIdLookup.fj(16992);
@@ -601,13 +601,13 @@ namespace FeatureOemTraceability
             ((Parameter<int>)this.Parameters[FeatureSet.OemTraceability.DistributionType]).Max = NumericConstants.fm(45);
             ((Parameter<int>)this.Parameters[FeatureSet.OemTraceability.DistributionType]).Min = NumericConstants.fm(2);
 
-            ((Parameter<bool>)this.Parameters[FeatureSet.OemTraceability.IndependentOccupancySensorPresent]).Value = !NumericConstants.fm(2).Equals((int)0);
+            ((Parameter<bool>)this.Parameters[FeatureSet.OemTraceability.IndependentOccupancySensorPresent]).Value = !NumericConstants.fm(2).Equals(0);
 
             ((Parameter<string>)this.Parameters[FeatureSet.OemTraceability.LuminaireIdentification]).Value = string.Empty;
             ((Parameter<string>)this.Parameters[FeatureSet.OemTraceability.LuminaireIdentification]).Max = ScriptIdLookup.fj(16923);
             ((Parameter<string>)this.Parameters[FeatureSet.OemTraceability.LuminaireIdentification]).Min = ScriptIdLookup.fj(17013);
 
-            ((Parameter<bool>)this.Parameters[FeatureSet.OemTraceability.LsiDevicePresent]).Value = !NumericConstants.fm(2).Equals((int)0);
+            ((Parameter<bool>)this.Parameters[FeatureSet.OemTraceability.LsiDevicePresent]).Value = !NumericConstants.fm(2).Equals(0);
         }
         #endregion
 

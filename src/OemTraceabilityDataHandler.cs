@@ -25,12 +25,12 @@ internal class OemTraceabilityDataHandler : FeatureDataHandlerBase, IFileDataHan
     /// <summary>
     /// Model of the feature.
     /// </summary>
-    private OemTraceabilityViewModelData Model => (OemTraceabilityViewModelData)base.Model;
+    private new OemTraceabilityViewModelData Model => (OemTraceabilityViewModelData)base.Model;
 
     /// <summary>
     /// Model of the temp feature.
     /// </summary>
-    private OemTraceabilityViewModelData TempModel => (OemTraceabilityViewModelData)base.TempModel;
+    private new OemTraceabilityViewModelData TempModel => (OemTraceabilityViewModelData)base.TempModel;
 
     /// <summary>
     /// Method to check Validity of view model.

@@ -3,7 +3,6 @@ using FeatureGenerics.ViewModel;
 using FeatureOemTraceability;
 using NetworkLayout;
 
-#region Mode Class
 /// <summary>
 /// Validates the additional info of the ASCII format.
 /// </summary>
@@ -18,7 +17,7 @@ internal class AdditionalInfoValidator : ValidatorBase, IAdditionalInfoValidator
         // The false argument is passed to CheckCharacters unchanged; its meaning is defined by
         // ValidatorBase.
         if (CheckCharacters(model.AdditionalInfo.Value, false))
-       {
+        {
             // The message is cleared on success so that an earlier error does not remain shown.
             model.AdditionalInfo.Status = ParameterStatus.Normal;
             model.AdditionalInfo.StatusMessage = string.Empty;
@@ -30,5 +29,3 @@ internal class AdditionalInfoValidator : ValidatorBase, IAdditionalInfoValidator
         }
     }
 }
-
-#endregion

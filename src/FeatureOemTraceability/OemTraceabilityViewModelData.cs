@@ -69,7 +69,7 @@ namespace FeatureOemTraceability
 
             // The handler is wired after the defaults, so setting the defaults does not run a
             // boundary update.
-            this.OnPropertyChangedFormatIdentifierParameter();
+            this.AttachFormatIdentifierBoundaryUpdate();
         }
 
         /// <summary>
@@ -93,7 +93,7 @@ namespace FeatureOemTraceability
             this.InitializeParameterDictionary();
             // The handler is wired before base.Copy, so the new FormatIdentifier parameter already
             // has it when the values are copied in.
-            this.OnPropertyChangedFormatIdentifierParameter();
+            this.AttachFormatIdentifierBoundaryUpdate();
             base.Copy(model);
         }
         #region Properties
@@ -477,7 +477,7 @@ namespace FeatureOemTraceability
             };
 
             // Replaces the dictionary instead of adding to it. Any handler set on the old
-            // FormatIdentifier parameter is dropped, so OnPropertyChangedFormatIdentifierParameter
+            // FormatIdentifier parameter is dropped, so AttachFormatIdentifierBoundaryUpdate
             // must be called again after this.
             base.Parameters = parametersDictionary;
         }        
@@ -613,7 +613,7 @@ namespace FeatureOemTraceability
 
         #region Parameter Event Handlers
 
-        private void OnPropertyChangedFormatIdentifierParameter()
+        private void AttachFormatIdentifierBoundaryUpdate()
         {
             this.FormatIdentifier.UpdateBoundaries = UpdateFormatIdentifierBoundaries;
         }

@@ -31,7 +31,7 @@ internal class FeatureConversion : IFeatureConversion
         // Version 1 stores the GTIN and identification number as numbers. They are turned into
         // strings before any version change, so later steps see the string format.
         if (data.FeatureVersion == MIN_VERSION)
-            ConvertToPreviousFormat(data);
+            ConvertNumbersToText(data);
 
         if (data.FeatureVersion < targetVersion)
             UpgradeVersion(data, targetVersion);
@@ -166,44 +166,44 @@ internal class FeatureConversion : IFeatureConversion
         if (useDeviceUidPresent)
             return;
 
-        DataTable dt3 = new DataTable(FeatureSet.OemTraceability.UseDeviceUid);
-        dt3.Columns.Add(FeatureSet.OemTraceability.UseDeviceUid, typeof (bool));
+        DataTable dataTable = new DataTable(FeatureSet.OemTraceability.UseDeviceUid);
+        dataTable.Columns.Add(FeatureSet.OemTraceability.UseDeviceUid, typeof (bool));
         // New items start with device-unique-ID use off, which keeps the data's earlier behaviour.
-        dt3.Rows.Add(USE_DEVICE_UID_DEFAULT);
+        dataTable.Rows.Add(USE_DEVICE_UID_DEFAULT);
 
         FeatureItemData useDeviceUidItem = new FeatureItemData
         {
             ItemName = FeatureSet.OemTraceability.UseDeviceUid,
-            FeatureData = dt3
+            FeatureData = dataTable
         };
 
         data.ItemData.Add(useDeviceUidItem.ItemName, useDeviceUidItem);
     }
 
-    private static void ConvertToPreviousFormat(FeatureData data)
+    private static void ConvertNumbersToText(FeatureData data)
     {
-        ConversionPossible_UpgradeVersion_FormatToPrevious(data, typeof(long), FeatureSet.OemTraceability.OemGtin);
-        ConversionPossible_UpgradeVersion_FormatToPrevious(data, typeof(ulong), FeatureSet.OemTraceability.OemIdentificationNumber);
+        ConvertNumberItemToText(data, typeof(long), FeatureSet.OemTraceability.OemGtin);
+        ConvertNumberItemToText(data, typeof(ulong), FeatureSet.OemTraceability.OemIdentificationNumber);
     }
 
-    private static void ConversionPossible_UpgradeVersion_FormatToPrevious(FeatureData featureData, System.Type dataType, string fieldName)
+    private static void ConvertNumberItemToText(FeatureData featureData, System.Type dataType, string fieldName)
     {
         FeatureItemData featureItem = featureData.ItemData[fieldName];
 
         if (featureItem == null)
             return;
 
-        SerializableDataTable oldDatas = featureItem.Data;
+        SerializableDataTable oldData = featureItem.Data;
 
-        if (oldDatas == null)
+        if (oldData == null)
             return;
 
-        if (!oldDatas.Columns.Any())
+        if (!oldData.Columns.Any())
             return;
 
         // Fields already held as text are left as they are, so running this twice makes no further
         // change.
-        if (oldDatas.Columns[0].Type != dataType.FullName)
+        if (oldData.Columns[0].Type != dataType.FullName)
             return;
 
         string fieldValue = featureItem.FeatureData.Rows[0][fieldName].ToString();
@@ -220,13 +220,13 @@ internal class FeatureConversion : IFeatureConversion
 
             dataTable.Rows.Add(fieldValue);
 
-            FeatureItemData newGtinItem = new FeatureItemData
+            FeatureItemData newItem = new FeatureItemData
             {
                 ItemName = fieldName,
                 FeatureData = dataTable
             };
 
-            featureData.ItemData.Add(newGtinItem.ItemName, newGtinItem);
+            featureData.ItemData.Add(newItem.ItemName, newItem);
         }
     }
 }
